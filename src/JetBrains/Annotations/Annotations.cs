@@ -89,6 +89,14 @@ namespace JetBrains.Annotations
     }
 
     /// <summary>
+    /// Marks a parameter or property that is never null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property)]
+    public sealed class NotNullAttribute : Attribute
+    {
+    }
+
+    /// <summary>
     /// This and the following markers have no members and are read only as metadata.
     /// </summary>
     [AttributeUsage(AttributeTargets.Parameter, Inherited = true)]
@@ -113,6 +121,15 @@ namespace JetBrains.Annotations
     public sealed class AspMvcModelTypeAttribute : Attribute
     {
         public AspMvcModelTypeAttribute() { }
+    }
+
+    /// <summary>
+    /// Marks a parameter or method that refers to a path; the base of the MVC view markers below.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class PathReferenceAttribute : Attribute
+    {
+        public PathReferenceAttribute() { }
     }
 
     /// <summary>

@@ -1,0 +1,134 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Garranix.Classes;
+using Xunit;
+
+namespace Garranix.Tests
+{
+	public class TalbeViaTests : TempFolder
+	{
+		#region Jobs
+
+		[Fact]
+		public void FileLogWritesHeaderTypedEntriesAndFooter()
+		{
+			string sFile = Path.Combine(_folder, "job1.log");
+			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, true, true))
+			{
+				Assert.True(log.WriteLine(LogType.Warning, "disk {0}", "full"));
+				Assert.True(log.WriteLine("a\tb"));
+				Assert.True(log.WriteLine(LogType.Error, "first\nsecond"));
+			}
+
+			string[] asLines = TalbeVia.ReadLogFile(sFile);
+			Assert.Equal(8, asLines.Length);
+			Assert.StartsWith("=========== Prod 1.2 on ", asLines[0]);
+			Assert.StartsWith("(C) Garranix Software Development B.V.", asLines[1]);
+			Assert.Matches(@"^\d\d:\d\d:\d\d Warning    disk full$", asLines[3]);
+			Assert.Matches(@"^\d\d:\d\d:\d\d Info       a   b$", asLines[4]);
+			Assert.Equal(new[] { "first", "second", "-------------------------------------------------------" }, asLines.Skip(5));
+		}
+
+		[Fact]
+		public void InitLogWritesTheApplicationLogAndEchoesToTheConsole()
+		{
+			TextWriter oldOut = Console.Out;
+			StringWriter console = new StringWriter();
+			Console.SetOut(console);
+			try
+			{
+				using (TalbeVia.InitLog(true, "Demo", "Started"))
+				{
+					TheLog.WriteLine(LogType.Error, "boom {0}", 7);
+				}
+			}
+			finally
+			{
+				Console.SetOut(oldOut);
+				Trace.Listeners.Remove(Trace.Listeners.OfType<ConsoleTraceListener2>().Single());
+			}
+
+			string sFile = Path.Combine(@"C:\ACA\Logs\", Path.GetFileNameWithoutExtension(Application.ExecutablePath) + ".log");
+			string[] asLines = TalbeVia.ReadLogFile(sFile);
+			Assert.StartsWith("=========== Demo ", asLines[0]);
+			Assert.Matches(@"^\d\d:\d\d:\d\d Info       Started$", asLines[3]);
+			Assert.Matches(@"^\d\d:\d\d:\d\d Error      boom 7$", asLines[4]);
+			Assert.Equal("Error boom 7" + Environment.NewLine, console.ToString());
+		}
+
+		[Fact]
+		public void TheLogReachesEachOpenLogWithItsType()
+		{
+			string sFile = Path.Combine(_folder, "trace.log");
+			using (new TalbeVia("Prod", "1.2", sFile, true, true))
+			{
+				TheLog.WriteLine(LogType.Warning, "disk {0}", "full");
+			}
+
+			Assert.Matches(@"^\d\d:\d\d:\d\d Warning    disk full$", TalbeVia.ReadLogFile(sFile)[3]);
+		}
+
+		[Fact]
+		public void ReadLogFileReadsWhileTheWriterHoldsTheFile()
+		{
+			string sFile = Path.Combine(_folder, "open.log");
+			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, true, true))
+			{
+				log.WriteLine("still open");
+
+				Assert.EndsWith("still open", TalbeVia.ReadLogFile(sFile).Last());
+			}
+		}
+
+		#endregion
+
+		#region Rules
+
+		[Fact]
+		public void AppendKeepsEarlierEntriesAndOverwriteDropsThem()
+		{
+			string sFile = Path.Combine(_folder, "modes.log");
+			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, true, false))
+			{
+				log.WriteLine("one");
+			}
+			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, false, false))
+			{
+				log.WriteLine("two");
+			}
+			Assert.Equal(2, TalbeVia.ReadLogFile(sFile).Count(s => s.StartsWith("=========== Prod")));
+			Assert.Contains(TalbeVia.ReadLogFile(sFile), s => s.EndsWith("one"));
+
+			using (new TalbeVia("Prod", "1.2", sFile, true, false))
+			{
+			}
+			Assert.DoesNotContain(TalbeVia.ReadLogFile(sFile), s => s.EndsWith("one") || s.EndsWith("two"));
+		}
+
+		[Fact]
+		public void DisabledLogWritesNothing()
+		{
+			using (TalbeVia log = new TalbeVia())
+			{
+				Assert.False(log.WriteLine("lost"));
+			}
+		}
+
+		[Fact]
+		public void TraceLineReadsTheTypeFromALeadingDigit()
+		{
+			TraceLine typed = new TraceLine(new TraceLine(LogType.Error, "5 files").ToString());
+			Assert.Equal(LogType.Error, typed.LogType);
+			Assert.Equal("5 files", typed.Message);
+
+			TraceLine plain = new TraceLine("no digit");
+			Assert.Equal(LogType.Info, plain.LogType);
+			Assert.Equal("no digit", plain.Message);
+		}
+
+		#endregion
+	}
+}
