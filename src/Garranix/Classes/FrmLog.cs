@@ -18,6 +18,8 @@ namespace Garranix.Classes
 		public FrmLog(string[] sLogText)
 		{ 
 			InitializeComponent(); 
+			// Mono wipes colours set before the text box has a handle, so it is made first.
+			IntPtr hRichTextBox = _richTextBox1.Handle;
 			foreach (string line in sLogText)
 			{ 
 				// Reset for every line. Without this, one red or orange line would colour all the
@@ -93,7 +95,6 @@ namespace Garranix.Classes
 			this._richTextBox1.ScrollBars = RichTextBoxScrollBars.ForcedBoth;
 			this._richTextBox1.Size = new Size(658, 354);
 			this._richTextBox1.TabIndex = 3;
-			this._richTextBox1.Text = "richTextBox1";
 			this._richTextBox1.WordWrap = false; 
 			AcceptButton = this._btnOk;
 			this.AutoScaleBaseSize = new Size(5, 13);
