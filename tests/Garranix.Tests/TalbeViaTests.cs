@@ -60,15 +60,18 @@ namespace Garranix.Tests
 		}
 
 		[Fact]
-		public void TheLogReachesEachOpenLogWithItsType()
+		public void TheLogReachesALogWithItsTypeUntilItIsDisposed()
 		{
 			string sFile = Path.Combine(_folder, "trace.log");
-			using (new TalbeVia("Prod", "1.2", sFile, true, true))
+			using (new TalbeVia("Prod", "1.2", sFile, true, false))
 			{
 				TheLog.WriteLine(LogType.Warning, "disk {0}", "full");
 			}
+			TheLog.WriteLine("after dispose");
 
-			Assert.Matches(@"^\d\d:\d\d:\d\d Warning    disk full$", TalbeVia.ReadLogFile(sFile)[3]);
+			string[] asLines = TalbeVia.ReadLogFile(sFile);
+			Assert.Matches(@"^\d\d:\d\d:\d\d Warning    disk full$", asLines[4]);
+			Assert.DoesNotContain(asLines, s => s.EndsWith("after dispose"));
 		}
 
 		[Fact]
@@ -114,6 +117,20 @@ namespace Garranix.Tests
 			using (TalbeVia log = new TalbeVia())
 			{
 				Assert.False(log.WriteLine("lost"));
+			}
+		}
+
+		[Fact]
+		public void MsTimingPutsEveryMessageInOneColumn()
+		{
+			using (TalbeVia log = new TalbeVia("Prod", "1.2", Path.Combine(_folder, "ms.log"), true, false, true))
+			{
+				foreach (LogType logType in new[] { LogType.Info, LogType.Warning, LogType.Error })
+				{
+					string sLine = log.CreateLogLine(logType, "disk full");
+					Assert.Equal("disk full", sLine.Substring(25));
+					Assert.Equal(' ', sLine[24]);
+				}
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Garranix.Classes
 		{
 			//add the logListener
 			_logTraceListener = new LogTraceListener(this);
-			// CloseLog removes this listener again, after which Trace output no longer reaches
+			// Dispose removes this listener again, after which Trace output no longer reaches
 			// this file.
 			Trace.Listeners.Add(_logTraceListener);
 
@@ -85,6 +85,7 @@ namespace Garranix.Classes
 			{
 				if (disposing)
 				{
+					Trace.Listeners.Remove(_logTraceListener);
 					CloseLog();
 				}
 			}
@@ -106,12 +107,12 @@ namespace Garranix.Classes
 			string sLogType = logType.ToString();
 
 			line = line.ReplaceTabs(4).TrimEnd(new[] { ' ' });
-			int total = 20;
+			// The message starts 12 columns after the time: column 20 for "14:03:07" (8), where
+			// "Info" (4) gets 20 - 8 - 4 - 1 = 7 spaces, and column 25 with ms timing (13), where
+			// "Warning" (7) still gets 25 - 13 - 7 - 1 = 4.
+			int total = time.Length + 12;
 			int timeLen = time.Length;
 			int heLen = sLogType.Length;
-			// Pads so the message starts at column 20: "14:03:07" (8) and "Info" (4) give 20 - 8 -
-			// 4 - 1 = 7 spaces. With ms timing and "Warning" the result is 20 - 13 - 7 - 1 = -1,
-			// Space returns "", and the column shifts.
 			int spacesLen = total - timeLen - heLen - 1;
 
 			return bShowHeader ? string.Format("{0} {1}{2}{3}", time, sLogType, Tools.Space(spacesLen), line)
@@ -275,8 +276,6 @@ namespace Garranix.Classes
 			{
 				if (_logOpened && _logFileWriter != null) 
 				{
-                    Trace.Listeners.Remove(_logTraceListener);
-
 					_logFileWriter.WriteLine();
 					_logFileWriter.WriteLine("-------------------------------------------------------");
 					_logFileWriter.Close();
