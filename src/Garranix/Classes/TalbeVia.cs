@@ -110,8 +110,8 @@ namespace Garranix.Classes
 			// The message starts 12 columns after the time: column 20 for "14:03:07" (8), where
 			// "Info" (4) gets 20 - 8 - 4 - 1 = 7 spaces, and column 25 with ms timing (13), where
 			// "Warning" (7) still gets 25 - 13 - 7 - 1 = 4.
-			int total = time.Length + 12;
 			int timeLen = time.Length;
+			int total = timeLen + 12;
 			int heLen = sLogType.Length;
 			int spacesLen = total - timeLen - heLen - 1;
 
