@@ -102,8 +102,9 @@ namespace Garranix.Tests
 			{
 				log.WriteLine("two");
 			}
-			Assert.Equal(2, TalbeVia.ReadLogFile(sFile).Count(s => s.StartsWith("=========== Prod")));
-			Assert.Contains(TalbeVia.ReadLogFile(sFile), s => s.EndsWith("one"));
+			string[] asAppended = TalbeVia.ReadLogFile(sFile);
+			Assert.Equal(2, asAppended.Count(s => s.StartsWith("=========== Prod")));
+			Assert.Contains(asAppended, s => s.EndsWith("one"));
 
 			using (new TalbeVia("Prod", "1.2", sFile, true, false))
 			{
