@@ -11,14 +11,14 @@ namespace LogDemo
 		[STAThread]
 		private static void Main(string[] asArgs)
 		{
-			using (TalbeVia.InitLog(true, "LogDemo", "Log demo started"))
+			using (LogFile.InitLog(true, "LogDemo", "Log demo started"))
 			{
 				foreach (string sArg in asArgs)
 				{
 					TheLog.WriteLine(sArg);
 				}
 			}
-			TalbeVia.ShowLog();
+			LogFile.ShowLog();
 		}
 	}
 }

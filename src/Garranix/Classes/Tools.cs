@@ -40,7 +40,7 @@ namespace Garranix.Classes
 
 	public class LogTraceListener : TraceListener
 	{
-		private readonly TalbeVia TheLog;
+		private readonly LogFile TheLog;
 
 		public LogTraceListener()
 		{
@@ -48,7 +48,7 @@ namespace Garranix.Classes
 			throw new NotSupportedException();
 		}
 
-		public LogTraceListener(TalbeVia theLog)
+		public LogTraceListener(LogFile theLog)
 		{
 			TheLog = theLog;
 		}

@@ -11,7 +11,7 @@ namespace Garranix.Classes
 	/// Writes timestamped entries to one file, both directly and through Trace via
 	/// LogTraceListener. A parameterless instance is disabled, and its writes return false.
 	/// </summary>
-	public class TalbeVia : IDisposable
+	public class LogFile : IDisposable
 	{
         private readonly bool _keepLogOpen;
         private readonly bool _logOverwrite;
@@ -37,12 +37,12 @@ namespace Garranix.Classes
 			get { return _logFile; }
 		}
 
-		public TalbeVia()
+		public LogFile()
 		{
 			_logEnabled = false;
 		}
 
-		public TalbeVia(string sLogProdName, string sLogProdVersion, string sLogFile, bool bLogOverwrite, bool bKeepLogOpen, bool bUseMsTiming = false)
+		public LogFile(string sLogProdName, string sLogProdVersion, string sLogFile, bool bLogOverwrite, bool bKeepLogOpen, bool bUseMsTiming = false)
 		{
 			//add the logListener
 			_logTraceListener = new LogTraceListener(this);
@@ -72,7 +72,7 @@ namespace Garranix.Classes
 			GC.SuppressFinalize(this);
 		}
 
-		~TalbeVia()
+		~LogFile()
 		{
 			// The finalizer path only marks the instance disposed; only Dispose() closes the
 			// writer.
@@ -361,7 +361,7 @@ namespace Garranix.Classes
 		}
 		#endregion //Private Methods
 
-        public static TalbeVia InitLog(bool writeToConsole = false, string sProductName = null, string sDescription = "", bool bUseMsTiming = false, string sLogFileName = null)
+        public static LogFile InitLog(bool writeToConsole = false, string sProductName = null, string sDescription = "", bool bUseMsTiming = false, string sLogFileName = null)
 		{
 			try
 			{
@@ -374,7 +374,7 @@ namespace Garranix.Classes
 					sProductName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
 				}
 				// Always appends and keeps the file open.
-				TalbeVia theLog = new TalbeVia(sProductName, Application.ProductVersion, Path.Combine(@"C:\ACA\Logs\", sLogFileName), false, true, bUseMsTiming);
+				LogFile theLog = new LogFile(sProductName, Application.ProductVersion, Path.Combine(@"C:\ACA\Logs\", sLogFileName), false, true, bUseMsTiming);
 
                 if (!string.IsNullOrEmpty(sDescription))
 				{
@@ -391,7 +391,7 @@ namespace Garranix.Classes
 			{
 				MessageBox.Show(@"Failed to create logfile", @"Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				// Returns a disabled instance instead of null.
-				return new TalbeVia();
+				return new LogFile();
 			}
 			
 		}

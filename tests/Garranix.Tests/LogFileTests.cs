@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Garranix.Tests
 {
-	public class TalbeViaTests : TempFolder
+	public class LogFileTests : TempFolder
 	{
 		#region Jobs
 
@@ -16,14 +16,14 @@ namespace Garranix.Tests
 		public void FileLogWritesHeaderTypedEntriesAndFooter()
 		{
 			string sFile = Path.Combine(_folder, "job1.log");
-			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, true, true))
+			using (LogFile log = new LogFile("Prod", "1.2", sFile, true, true))
 			{
 				Assert.True(log.WriteLine(LogType.Warning, "disk {0}", "full"));
 				Assert.True(log.WriteLine("a\tb"));
 				Assert.True(log.WriteLine(LogType.Error, "first\nsecond"));
 			}
 
-			string[] asLines = TalbeVia.ReadLogFile(sFile);
+			string[] asLines = LogFile.ReadLogFile(sFile);
 			Assert.Equal(8, asLines.Length);
 			Assert.StartsWith("=========== Prod 1.2 on ", asLines[0]);
 			Assert.StartsWith("(C) Garranix Software Development B.V.", asLines[1]);
@@ -40,7 +40,7 @@ namespace Garranix.Tests
 			Console.SetOut(console);
 			try
 			{
-				using (TalbeVia.InitLog(true, "Demo", "Started"))
+				using (LogFile.InitLog(true, "Demo", "Started"))
 				{
 					TheLog.WriteLine(LogType.Error, "boom {0}", 7);
 				}
@@ -52,7 +52,7 @@ namespace Garranix.Tests
 			}
 
 			string sFile = Path.Combine(@"C:\ACA\Logs\", Path.GetFileNameWithoutExtension(Application.ExecutablePath) + ".log");
-			string[] asLines = TalbeVia.ReadLogFile(sFile);
+			string[] asLines = LogFile.ReadLogFile(sFile);
 			Assert.StartsWith("=========== Demo ", asLines[0]);
 			Assert.Matches(@"^\d\d:\d\d:\d\d Info       Started$", asLines[3]);
 			Assert.Matches(@"^\d\d:\d\d:\d\d Error      boom 7$", asLines[4]);
@@ -63,13 +63,13 @@ namespace Garranix.Tests
 		public void TheLogReachesALogWithItsTypeUntilItIsDisposed()
 		{
 			string sFile = Path.Combine(_folder, "trace.log");
-			using (new TalbeVia("Prod", "1.2", sFile, true, false))
+			using (new LogFile("Prod", "1.2", sFile, true, false))
 			{
 				TheLog.WriteLine(LogType.Warning, "disk {0}", "full");
 			}
 			TheLog.WriteLine("after dispose");
 
-			string[] asLines = TalbeVia.ReadLogFile(sFile);
+			string[] asLines = LogFile.ReadLogFile(sFile);
 			Assert.Matches(@"^\d\d:\d\d:\d\d Warning    disk full$", asLines[4]);
 			Assert.DoesNotContain(asLines, s => s.EndsWith("after dispose"));
 		}
@@ -78,11 +78,11 @@ namespace Garranix.Tests
 		public void ReadLogFileReadsWhileTheWriterHoldsTheFile()
 		{
 			string sFile = Path.Combine(_folder, "open.log");
-			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, true, true))
+			using (LogFile log = new LogFile("Prod", "1.2", sFile, true, true))
 			{
 				log.WriteLine("still open");
 
-				Assert.EndsWith("still open", TalbeVia.ReadLogFile(sFile).Last());
+				Assert.EndsWith("still open", LogFile.ReadLogFile(sFile).Last());
 			}
 		}
 
@@ -94,28 +94,28 @@ namespace Garranix.Tests
 		public void AppendKeepsEarlierEntriesAndOverwriteDropsThem()
 		{
 			string sFile = Path.Combine(_folder, "modes.log");
-			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, true, false))
+			using (LogFile log = new LogFile("Prod", "1.2", sFile, true, false))
 			{
 				log.WriteLine("one");
 			}
-			using (TalbeVia log = new TalbeVia("Prod", "1.2", sFile, false, false))
+			using (LogFile log = new LogFile("Prod", "1.2", sFile, false, false))
 			{
 				log.WriteLine("two");
 			}
-			string[] asAppended = TalbeVia.ReadLogFile(sFile);
+			string[] asAppended = LogFile.ReadLogFile(sFile);
 			Assert.Equal(2, asAppended.Count(s => s.StartsWith("=========== Prod")));
 			Assert.Contains(asAppended, s => s.EndsWith("one"));
 
-			using (new TalbeVia("Prod", "1.2", sFile, true, false))
+			using (new LogFile("Prod", "1.2", sFile, true, false))
 			{
 			}
-			Assert.DoesNotContain(TalbeVia.ReadLogFile(sFile), s => s.EndsWith("one") || s.EndsWith("two"));
+			Assert.DoesNotContain(LogFile.ReadLogFile(sFile), s => s.EndsWith("one") || s.EndsWith("two"));
 		}
 
 		[Fact]
 		public void DisabledLogWritesNothing()
 		{
-			using (TalbeVia log = new TalbeVia())
+			using (LogFile log = new LogFile())
 			{
 				Assert.False(log.WriteLine("lost"));
 			}
@@ -124,7 +124,7 @@ namespace Garranix.Tests
 		[Fact]
 		public void MsTimingPutsEveryMessageInOneColumn()
 		{
-			using (TalbeVia log = new TalbeVia("Prod", "1.2", Path.Combine(_folder, "ms.log"), true, false, true))
+			using (LogFile log = new LogFile("Prod", "1.2", Path.Combine(_folder, "ms.log"), true, false, true))
 			{
 				foreach (LogType logType in new[] { LogType.Info, LogType.Warning, LogType.Error })
 				{
