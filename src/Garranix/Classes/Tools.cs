@@ -40,7 +40,7 @@ namespace Garranix.Classes
 
 	public class LogTraceListener : TraceListener
 	{
-		private readonly LogFile TheLog;
+		private readonly LogFile _theLog;
 
 		public LogTraceListener()
 		{
@@ -50,7 +50,7 @@ namespace Garranix.Classes
 
 		public LogTraceListener(LogFile theLog)
 		{
-			TheLog = theLog;
+			_theLog = theLog;
 		}
 
 		/// <summary>
@@ -59,13 +59,13 @@ namespace Garranix.Classes
 		public override void Write(string sLine)
 		{
 			TraceLine l = new TraceLine(sLine);
-			TheLog.WriteLine(l.LogType, l.Message);
+			_theLog.WriteLine(l.LogType, l.Message);
 		}
 
 		public override void WriteLine(string sLine)
 		{
 			TraceLine l = new TraceLine(sLine);
-			TheLog.WriteLine(l.LogType, l.Message);
+			_theLog.WriteLine(l.LogType, l.Message);
 		}
 	}
 }
