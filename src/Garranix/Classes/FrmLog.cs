@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using JetBrains.Annotations;
-using Garranix.Classes;
 
 namespace Garranix.Classes
 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Garranix.Classes;
 
 namespace Garranix.Classes
 {
@@ -19,7 +18,7 @@ namespace Garranix.Classes
         private readonly string _logProdVersion;
         private readonly LogTraceListener _logTraceListener;
         private readonly bool _msTiming;
-        private DateTime _dateOpenened;
+        private DateTime _dateOpened;
         private bool _disposed;
         private bool _logEnabled;
         private string _logFile;
@@ -112,8 +111,8 @@ namespace Garranix.Classes
 			// "Warning" (7) still gets 25 - 13 - 7 - 1 = 4.
 			int timeLen = time.Length;
 			int total = timeLen + 12;
-			int heLen = sLogType.Length;
-			int spacesLen = total - timeLen - heLen - 1;
+			int typeLen = sLogType.Length;
+			int spacesLen = total - timeLen - typeLen - 1;
 
 			return bShowHeader ? string.Format("{0} {1}{2}{3}", time, sLogType, Tools.Space(spacesLen), line)
 							 : string.Format("{0} {1}", Tools.Space(total), line);
@@ -131,10 +130,9 @@ namespace Garranix.Classes
 			    }
 			    if (_logFileWriter != null && _logOpened)
 			    {
-			        DateTime openenDate = _dateOpenened.Date;
 			        // The first write on a new calendar day repeats the header, which also resets
 			        // the date.
-			        if (openenDate != DateTime.Now.Date)
+			        if (_dateOpened.Date != DateTime.Now.Date)
 			        {
 			            PrintHeader();
 			        }
@@ -143,15 +141,15 @@ namespace Garranix.Classes
 			        // Trailing line breaks are dropped so they add no empty entries. An empty
 			        // message still gives one headed line.
 			        sLine = sLine.TrimEnd(new[] {'\r', '\n'});
-			        string[] lines1 = sLine.Split(new string[] {"\r\n", "\n"}, StringSplitOptions.None);
-			        if (lines1.Length == 1)
+			        string[] asLines = sLine.Split(new string[] {"\r\n", "\n"}, StringSplitOptions.None);
+			        if (asLines.Length == 1)
 			        {
-			            _logFileWriter.WriteLine(CreateLogLine(logType, lines1[0]));
+			            _logFileWriter.WriteLine(CreateLogLine(logType, asLines[0]));
 			        }
 			        // Multi-line messages are written raw, without time or type.
-			        if (lines1.Length > 1)
+			        if (asLines.Length > 1)
 			        {
-			            foreach (string s in lines1)
+			            foreach (string s in asLines)
 			            {
 			                _logFileWriter.WriteLine(s);
 			            }
@@ -344,7 +342,7 @@ namespace Garranix.Classes
 			}
 
 			// Set even when no header is written, so the new-day check still works.
-			_dateOpenened = DateTime.Now;
+			_dateOpened = DateTime.Now;
             if (_logProdName != string.Empty || _logProdVersion != string.Empty)
 			{
 				_logFileWriter.WriteLine();
