@@ -296,32 +296,29 @@ namespace Garranix.Classes
 	{
 
         [StringFormatMethod("sMessage")]
-        public static void WriteLine(LogType logType, string sMessage, params object[] params1)
+        public static void WriteLine(LogType logType, string sMessage, params object[] args)
 		{ 
 			// Formats only when arguments are given, so braces with no arguments are kept as
 			// written.
-			string sMessage1 = (params1.Length == 0 ? sMessage : string.Format(sMessage, params1));
-			TraceLine tl = new TraceLine(logType, sMessage1);
-			string sMessage2 = tl.ToString();
+			string sText = args.Length == 0 ? sMessage : string.Format(sMessage, args);
+			TraceLine tl = new TraceLine(logType, sText);
 			// Reaches every registered Trace listener, and the listeners decode the type digit
 			// again.
-			System.Diagnostics.Trace.WriteLine(sMessage2); 
+			System.Diagnostics.Trace.WriteLine(tl.ToString()); 
 		}
 
 		public static void WriteLine()
 		{ 
 			TraceLine tl = new TraceLine(LogType.Info, "");
-			string sMessage2 = tl.ToString();
-			System.Diagnostics.Trace.WriteLine(sMessage2); 
+			System.Diagnostics.Trace.WriteLine(tl.ToString()); 
 		}
 
         [StringFormatMethod("sMessage")]
-        public static void WriteLine(string sMessage, params object[] params1)
+        public static void WriteLine(string sMessage, params object[] args)
 		{ 
-			string sMessage1 = (params1.Length == 0 ? sMessage : string.Format(sMessage, params1));
-            TraceLine tl = new TraceLine(LogType.Info, sMessage1);
-			string sMessage2 = tl.ToString();
-			System.Diagnostics.Trace.WriteLine(sMessage2);
+			string sText = args.Length == 0 ? sMessage : string.Format(sMessage, args);
+            TraceLine tl = new TraceLine(LogType.Info, sText);
+			System.Diagnostics.Trace.WriteLine(tl.ToString());
 		}  
 	}
 	#endregion
