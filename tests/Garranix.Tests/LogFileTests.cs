@@ -10,12 +10,12 @@ namespace Garranix.Tests
 {
 	public class LogFileTests : TempFolder
 	{
-		#region Jobs
+		#region Usage
 
 		[Fact]
 		public void FileLogWritesHeaderTypedEntriesAndFooter()
 		{
-			string sFile = Path.Combine(_folder, "job1.log");
+			string sFile = Path.Combine(_folder, "file.log");
 			using (LogFile log = new LogFile("Prod", "1.2", sFile, true, true))
 			{
 				Assert.True(log.WriteLine(LogType.Warning, "disk {0}", "full"));
